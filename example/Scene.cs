@@ -40,7 +40,7 @@ public static class Scene
 		manager.player.gameObject.AddComponent<BoxCollider>().size = new Vector3(300, 300, 1);
 		var part = manager.player.transform;
 		for (int i = 1; i <= 3; i++)
-			part = Picture("ToyPart" + i, part, null).transform;
+			part = Picture("ToyPart" + i, part, "part" + i + "_1").transform;
 		manager.player.effect = Picture("Glow", root, "glow").gameObject.AddComponent<Effect>();
 		manager.player.effect.GetComponent<Image>().CrossFadeAlpha(0, 0, true);
 		manager.player.effect.gameObject.AddComponent<Follow>().player = manager.player.transform;
@@ -83,7 +83,7 @@ public static class Scene
 		}
 
 		// The shop: three tabs, each a panel with the row GameManager fills.
-		var shop = Make("Shop", root).AddComponent<ShopHandler>();
+		var shop = Make("ShopPanel", root).AddComponent<ShopHandler>();
 		manager.shop = shop.gameObject;
 		var panels = new GameObject[3];
 		var rows = new Transform[3];
