@@ -25,7 +25,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		[System.NonSerialized] public Dictionary<string, int> integers = new Dictionary<string, int>();
 		public int playing = -1;
 		public void SetInteger(string name, int value) => integers[name] = value;
 		public void Play(int stateNameHash) => playing = stateNameHash;
