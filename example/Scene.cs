@@ -139,7 +139,7 @@ public static class Scene
 		enemies.coin.AddComponent<CoinHandler>();
 		Engine.Prefab(enemies.coin);
 		enemies.enemyContain = Make("Enemies", root).transform;
-		enemies.coinContain = Make("Coins", root).transform;
+		enemies.coinContain = Make("Coins", root, 540, 960).transform;
 
 		// The leaderboard, closed at start.
 		var board = Make("LeaderBoard", root).AddComponent<LeaderBoardHandler>();

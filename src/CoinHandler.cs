@@ -13,7 +13,7 @@ public class CoinHandler : MonoBehaviour
 
     private void OnEnable()
     {
-        
+        StartCoroutine(WaitDisable());
     }
 
     IEnumerator WaitDisable()

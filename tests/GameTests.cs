@@ -140,6 +140,20 @@ public class GameTests
 	}
 
 	[Fact]
+	public void UntouchedCoinComesBackOnScreenEveryFiveSeconds()
+	{
+		Play();
+		Do("swipe 300 500 300 1300 0.1", "wait 2");
+		SingletonMono<EnemyManager>.Instance.SpawnCoin();
+		var coin = Engine.All<CoinHandler>().Single().transform;
+		Do("wait 4.9");
+		Assert.True(Math.Abs(coin.position.y - 960) > 670 || Math.Abs(coin.position.x - 540) > 450);
+		Do("wait 0.2");
+		Assert.InRange(coin.position.x, 540 - 450, 540 + 450);
+		Assert.InRange(coin.position.y, 960 - 670, 960 + 670);
+	}
+
+	[Fact]
 	public void ShopTabsPutAnItemOnTheToy()
 	{
 		Play();
