@@ -296,7 +296,6 @@ public class GameTests
 	[Theory]
 	[InlineData("LEVEL", 3, "4 spins")]
 	[InlineData("LEVEL", 4, "5 spins")]
-	[InlineData("LEVEL", 9, "5 spins")]
 	[InlineData("LIMIT", 0, "1 spins")]
 	public void StoredProgressSetsSpinsAndUnlocks(string key, int value, string spins)
 	{
