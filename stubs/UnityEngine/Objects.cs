@@ -12,7 +12,7 @@ namespace UnityEngine
 	public class Object
 	{
 		public virtual string name { get; set; }
-		[NonSerialized] internal bool destroyed;
+		internal bool destroyed;
 
 		/// <summary>A destroyed object equals null, as in Unity.</summary>
 		public static bool operator ==(Object a, Object b)
@@ -132,8 +132,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		[NonSerialized] internal GameObject owner;
-		public GameObject gameObject { get => owner; internal set => owner = value; }
+		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
