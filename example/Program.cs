@@ -89,7 +89,7 @@ public static class Program
 			previous = image.name;
 		}
 		lines.Add("buttons: " + string.Join(" ", Engine.All<Button>().Select(b => b.name).Distinct()));
-		var manager = SingletonMono<GameManager>.Instance;
+		var manager = GameManager.Instance;
 		var toy = manager.player.transform;
 		double angle = 2 * Math.Atan2(toy.rotation.z, toy.rotation.w) * 180 / Math.PI;
 		var sounds = Engine.sounds.GroupBy(s => s).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);

@@ -26,7 +26,7 @@ public class CoinHandler : MonoBehaviour
     public void DisableObj()
     {
         // Pooled coins are queued and hidden, never destroyed.
-        SingletonMono<EnemyManager>.Instance.queCoin.Enqueue(this.gameObject);
+        EnemyManager.Instance.queCoin.Enqueue(this.gameObject);
         this.gameObject.SetActive(false);
     }
 
@@ -71,8 +71,8 @@ public class CoinHandler : MonoBehaviour
         // Matches the exact object name, so renaming Player stops pickups.
         if (other.gameObject.name.Equals("Player"))
         {
-            SingletonMono<SoundManager>.Instance.PlayCoin();
-            SingletonMono<GameManager>.Instance.Total++;
+            SoundManager.Instance.PlayCoin();
+            GameManager.Instance.Total++;
             DisableObj();
         }
     }

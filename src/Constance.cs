@@ -5,6 +5,6 @@ public class Constance
 {
 	public static void RequestBanner()
 	{
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestBanner();
+		GoogleMobileAdsDemoScript.Instance.RequestBanner();
 	}
 }

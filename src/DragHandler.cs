@@ -24,6 +24,6 @@ public class DragHandler : MonoBehaviour
 	{
 		transform.position = originalPos;
 		enabled = false;
-		SingletonMono<GameManager>.Instance.zoomIn = true;
+		GameManager.Instance.zoomIn = true;
 	}
 }

@@ -37,8 +37,8 @@ public class EnemyHandler : MonoBehaviour
 	void Start()
 	{
 		// Fetched in Start rather than Awake so the singletons have already initialised.
-		enemyManage = SingletonMono<EnemyManager>.Instance;
-		target = SingletonMono<GameManager>.Instance.player.transform;
+		enemyManage = EnemyManager.Instance;
+		target = GameManager.Instance.player.transform;
 	}
 
 	// Update is called once per frame
@@ -89,9 +89,9 @@ public class EnemyHandler : MonoBehaviour
 			canMove = false;
 			// A spinning player scores the hit; a stopped player (Speed 0) loses the round
 			// instead.
-			if (SingletonMono<GameManager>.Instance.Speed > 0)
+			if (GameManager.Instance.Speed > 0)
 			{
-				SingletonMono<GameManager>.Instance.Score++;
+				GameManager.Instance.Score++;
 				// Guards against rotating again if the trigger fires more than once before the
 				// object is disabled.
 				if (isRotated == false)
@@ -131,13 +131,13 @@ public class EnemyHandler : MonoBehaviour
 				switch (type)
 				{
 					case EnemyType.enemy1:
-						SingletonMono<SoundManager>.Instance.PlayEnemy1();
+						SoundManager.Instance.PlayEnemy1();
 						break;
 					case EnemyType.enemy2:
-						SingletonMono<SoundManager>.Instance.PlayEnemy2();
+						SoundManager.Instance.PlayEnemy2();
 						break;
 					case EnemyType.enemy3:
-						SingletonMono<SoundManager>.Instance.PlayEnemy3();
+						SoundManager.Instance.PlayEnemy3();
 						break;
 					default:
 						break;
@@ -152,10 +152,10 @@ public class EnemyHandler : MonoBehaviour
 			else
 			{
 				// Ends the round as lost; ChangeStage resets the score and clears all enemies.
-				SingletonMono<GameManager>.Instance.canPlay = false;
-				SingletonMono<GameManager>.Instance.isOver = true;
-				SingletonMono<SoundManager>.Instance.PlayLose();
-				SingletonMono<GameManager>.Instance.ChangeStage();
+				GameManager.Instance.canPlay = false;
+				GameManager.Instance.isOver = true;
+				SoundManager.Instance.PlayLose();
+				GameManager.Instance.ChangeStage();
 			}
 		}
 	}

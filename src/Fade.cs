@@ -36,7 +36,7 @@ public class Fade : MonoBehaviour
 		// Needs at least two entries in the first two slots of lstBG, or the loop never ends.
 		while (indexImg == otherBG.GetComponent<Fade>().indexImg)
 			indexImg = Random.Range(0, 2);
-		img.sprite = SingletonMono<GameManager>.Instance.lstBG[indexImg];
+		img.sprite = GameManager.Instance.lstBG[indexImg];
 	}
 	void FadeOut()
 	{

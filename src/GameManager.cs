@@ -189,13 +189,13 @@ public class GameManager : SingletonMono<GameManager>
 		originalScalfactor = canvas.scaleFactor;
 		bg.sprite = lstBG[Random.Range(0, lstBG.Count)];
 		totalScore = PlayerPrefs.GetInt(TOTALSCORE);
-		enemyManage = SingletonMono<EnemyManager>.Instance;
+		enemyManage = EnemyManager.Instance;
 		player.GetComponent<DragHandler>().enabled = false;
-		soundIndex = Random.Range(0, SingletonMono<SoundManager>.Instance.lstSound.Length);
+		soundIndex = Random.Range(0, SoundManager.Instance.lstSound.Length);
 		Total = PlayerPrefs.GetInt(TOTAL);
 		Constance.RequestBanner();
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestInterstitial();
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestRewardBasedVideo();
+		GoogleMobileAdsDemoScript.Instance.RequestInterstitial();
+		GoogleMobileAdsDemoScript.Instance.RequestRewardBasedVideo();
 		// A stored 0 or missing key falls back to 5 unlocked items per part.
 		limit = PlayerPrefs.GetInt(LIMIT) > 0 ? PlayerPrefs.GetInt(LIMIT) : 5;
 		InitPart1InShop();
@@ -294,9 +294,9 @@ public class GameManager : SingletonMono<GameManager>
 		speed = 0;
 		game.SetActive(false);
 		shop.SetActive(true);
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowInterstitial();
+		GoogleMobileAdsDemoScript.Instance.ShowInterstitial();
 		if (Random.Range(0, 10) > 6)
-			SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestInterstitial();
+			GoogleMobileAdsDemoScript.Instance.RequestInterstitial();
 	}
 	public void OnPlayClick()
 	{
@@ -311,12 +311,12 @@ public class GameManager : SingletonMono<GameManager>
 	{
 		if (Total >= 30)
 		{
-			SingletonMono<GameManager>.Instance.Limit++;
+			Limit++;
 			Total -= 30;
 		}
 		else
 		{
-			SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowRewardBasedVideo();
+			GoogleMobileAdsDemoScript.Instance.ShowRewardBasedVideo();
 		}
 	}
 	#endregion
@@ -427,9 +427,9 @@ public class GameManager : SingletonMono<GameManager>
 				else
 				{
 					win.SetActive(true);
-					SingletonMono<SoundManager>.Instance.PlayWin();
+					SoundManager.Instance.PlayWin();
 				}
-				SingletonMono<GameManager>.Instance.canPlay = true;
+				canPlay = true;
 				txtTurn.GetComponent<Animator>().enabled = false;
 				txtTurn.transform.localScale = Vector3.one;
 				txtCount.GetComponent<Animator>().enabled = false;
@@ -444,9 +444,9 @@ public class GameManager : SingletonMono<GameManager>
 				Turn = indexLevel >= 4 ? 5 : indexLevel + 1;
 				Count = indexLevel + 1;
 				countSwipe = Turn;
-				SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowInterstitial();
+				GoogleMobileAdsDemoScript.Instance.ShowInterstitial();
 				if (Random.Range(0, 10) > 6)
-					SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestInterstitial();
+					GoogleMobileAdsDemoScript.Instance.RequestInterstitial();
 			}
 		}
 		if (isPlay)

@@ -338,8 +338,8 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
         RequestRewardBasedVideo();
         // Closing the video, even without a reward, hides the shop panel and lets the player spin
         // again.
-        SingletonMono<GameManager>.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
-        SingletonMono<GameManager>.Instance.canPlay = true;
+        GameManager.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
+        GameManager.Instance.canPlay = true;
         MonoBehaviour.print("HandleRewardBasedVideoClosed event received");
     }
 
@@ -348,10 +348,10 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
         string type = args.Type;
         double amount = args.Amount;
         // Each completed video adds 2 to Limit, whatever amount and type the reward reports.
-        SingletonMono<GameManager>.Instance.Limit += 2;
+        GameManager.Instance.Limit += 2;
         MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for " + amount.ToString() + " " + type);
-        SingletonMono<GameManager>.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
-        SingletonMono<GameManager>.Instance.canPlay = true;
+        GameManager.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
+        GameManager.Instance.canPlay = true;
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
@@ -359,8 +359,8 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
         // Leaving the app through the ad also queues a new video and restores play, like a close.
         RequestRewardBasedVideo();
         MonoBehaviour.print("HandleRewardBasedVideoLeftApplication event received");
-        SingletonMono<GameManager>.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
-        SingletonMono<GameManager>.Instance.canPlay = true;
+        GameManager.Instance.shop.GetComponent<ShopHandler>().part1.SetActive(false);
+        GameManager.Instance.canPlay = true;
     }
     #endregion
 }

@@ -14,12 +14,12 @@ public class ItemHandler : MonoBehaviour {
 	void Start () {
 		if(!manager)
 		{
-			manager = SingletonMono<GameManager>.Instance;
+			manager = GameManager.Instance;
 		}
 
 		// Sound is picked once per item at start, so the same item always gives the same sound
 		// this session.
-		soundIndex = Random.Range (0,SingletonMono<SoundManager>.Instance.lstSound.Length);
+		soundIndex = Random.Range (0,SoundManager.Instance.lstSound.Length);
 	}
 	
 	// Update is called once per frame
@@ -53,6 +53,6 @@ public class ItemHandler : MonoBehaviour {
 
 	private void EnableCanPlay()
 	{
-		SingletonMono<GameManager>.Instance.canPlay = true;
+		GameManager.Instance.canPlay = true;
 	}
 }

@@ -141,7 +141,7 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
 	{
 
         // Any reply closes the loading overlay.
-        SingletonMono<GameManager>.Instance.blackBG.SetActive(false);
+        GameManager.Instance.blackBG.SetActive(false);
         if (obj is Game)
 		{
 			Game gameObj = (Game)obj;
@@ -214,7 +214,7 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
 
 	public void OnException(System.Exception e)
 	{
-        SingletonMono<GameManager>.Instance.blackBG.SetActive(false);
+        GameManager.Instance.blackBG.SetActive(false);
         if (dataType == ResponseDataType.Rank)
         {
             fail.SetActive(true);
@@ -227,9 +227,9 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
         {
             dataType = ResponseDataType.Save;
             PlayerPrefs.SetString(USERNAME, inpName.text);
-            PlayerPrefs.SetString(SCORE, SingletonMono<GameManager>.Instance.Count.ToString());
+            PlayerPrefs.SetString(SCORE, GameManager.Instance.Count.ToString());
             scoreBoardService = sp.BuildScoreBoardService();
-            scoreBoardService.SaveUserScore(cons.gameName, inpName.text, SingletonMono<GameManager>.Instance.Count, this);
+            scoreBoardService.SaveUserScore(cons.gameName, inpName.text, GameManager.Instance.Count, this);
         }
     }
 
@@ -243,7 +243,7 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
     /// </summary>
     public void OnSaveScoreClick()
     {
-        SaveScore(inpName.text, SingletonMono<GameManager>.Instance.Count);
+        SaveScore(inpName.text, GameManager.Instance.Count);
     }
 
     /// <summary>
@@ -252,11 +252,11 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
     public void OnCloseClick()
     {
         Invoke("EnableCanPlay", 1f);
-        SingletonMono<GameManager>.Instance.leaderBoard.SetActive(false);
+        GameManager.Instance.leaderBoard.SetActive(false);
     }
 
     private void EnableCanPlay()
     {
-        SingletonMono<GameManager>.Instance.canPlay = true;
+        GameManager.Instance.canPlay = true;
     }
 }

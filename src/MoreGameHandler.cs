@@ -30,7 +30,7 @@ public class MoreGameHandler : MonoBehaviour {
         // Play returns one second after closing so the tap is not read as a spin.
         Invoke("EnableCanPlay", 1f);
         this.btnInstall.gameObject.SetActive(false);
-        SingletonMono<GameManager>.Instance.blackBG.SetActive(false);
+        GameManager.Instance.blackBG.SetActive(false);
     }
 
 	// Update is called once per frame
@@ -40,6 +40,6 @@ public class MoreGameHandler : MonoBehaviour {
 
     private void EnableCanPlay()
     {
-        SingletonMono<GameManager>.Instance.canPlay = true;
+        GameManager.Instance.canPlay = true;
     }
 }

@@ -22,7 +22,7 @@ public class PlayerHandler : MonoBehaviour {
 	void Start () {
 		if(!manager)
 		{
-			manager = SingletonMono<GameManager>.Instance;
+			manager = GameManager.Instance;
 		}
 	}
 	
@@ -42,7 +42,7 @@ public class PlayerHandler : MonoBehaviour {
 				
 			if(manager.Speed >17)
 			{
-				SingletonMono<SoundManager>.Instance.PlaySound( manager.soundIndex,1);
+				SoundManager.Instance.PlaySound( manager.soundIndex,1);
 			}
 		}
 	}

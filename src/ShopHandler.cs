@@ -25,9 +25,9 @@ public class ShopHandler : MonoBehaviour {
 	public void OnTabClick(int index)
 	{
 		// Play is blocked even when the tab switch is refused below.
-		SingletonMono<GameManager>.Instance.canPlay = false;
+		GameManager.Instance.canPlay = false;
 		// While the toy still spins the tab does not change.
-		if(SingletonMono<GameManager>.Instance.Speed >0)
+		if(GameManager.Instance.Speed >0)
 		{
 			return;
 		}

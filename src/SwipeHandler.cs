@@ -27,7 +27,7 @@ public class SwipeHandler : MonoBehaviour
     {
         if (!manager)
         {
-            manager = SingletonMono<GameManager>.Instance;
+            manager = GameManager.Instance;
         }
 
         // The screen size is read once here. It is not updated if the screen changes later, for

@@ -32,7 +32,7 @@ public class GameTests
 		Launch();
 	}
 
-	static GameManager Manager => SingletonMono<GameManager>.Instance;
+	static GameManager Manager => GameManager.Instance;
 
 	static void Do(params string[] commands)
 	{
@@ -63,7 +63,7 @@ public class GameTests
 		Assert.Equal("Coins 00", Text("Coins"));
 		Assert.Equal(new[] { "part1_1", "part1_2", "part1_3", "part1_4", "part1_5", "lock", "lock", "lock" }, Row(Manager.part1Contain));
 		Assert.Equal(8, Row(Manager.part3Contain).Length);
-		var music = SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>();
+		var music = SoundManager.Instance.GetComponent<AudioSource>();
 		Assert.True(music.isPlaying && music.loop && music.clip.name == "music");
 		Assert.True(Ad.bannerShowing);
 		Assert.True(Shown("Install") && Shown("BlackBG"));
@@ -144,7 +144,7 @@ public class GameTests
 	{
 		Play();
 		Do("swipe 300 500 300 1300 0.1", "wait 2");
-		SingletonMono<EnemyManager>.Instance.SpawnCoin();
+		EnemyManager.Instance.SpawnCoin();
 		var coin = Engine.All<CoinHandler>().Single().transform;
 		Do("wait 4.9");
 		Assert.True(Math.Abs(coin.position.y - 960) > 670 || Math.Abs(coin.position.x - 540) > 450);
@@ -228,7 +228,7 @@ public class GameTests
 	public void EffectsAndMusicSwitchOffAndOn()
 	{
 		Play();
-		var sound = SingletonMono<SoundManager>.Instance;
+		var sound = SoundManager.Instance;
 		Do("click Effects", "click Music");
 		Assert.Equal(0.5f, Engine.All<Button>().First(b => b.name == "Effects").image.alpha);
 		Assert.False(sound.GetComponent<AudioSource>().isPlaying);
@@ -238,7 +238,7 @@ public class GameTests
 		Launch();
 		Play();
 		Do("click Music", "click Music", "click Effects", "click Effects");
-		Assert.True(SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>().isPlaying);
+		Assert.True(SoundManager.Instance.GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(1f, Engine.All<Button>().First(b => b.name == "Music").image.alpha);
 	}
 
