@@ -77,7 +77,7 @@ public class EnemyManager : SingletonMono<EnemyManager>
 		}
 		else
 		{
-			go = Instantiate<GameObject>(coin);
+			go = Instantiate(coin);
 			go.transform.SetParent(coinContain);
 			go.transform.localScale = coinScale;
 		}

@@ -128,7 +128,7 @@ public class SwipeHandler : MonoBehaviour
             // at 150. Example: 600 px in 0.1 s gives 6000 px/s, then 120. If press and release
             // fall in the same frame the time is zero, the quotient is infinite and the cap gives
             // 150.
-            manager.Speed = (Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50) > 150 ? (float)150 : Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50;
+            manager.Speed = (Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50) > 150 ? 150f : Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50;
 
             // Clamps the speed to at least 50, so the shot speed always stays within 50 to 150.
             manager.Speed = manager.Speed > 50 ? manager.Speed : 50;
@@ -254,7 +254,7 @@ public class SwipeHandler : MonoBehaviour
                     return;
 
                 }
-                manager.Speed = (Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50) > 150 ? (float)150 : Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50;
+                manager.Speed = (Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50) > 150 ? 150f : Vector3.Distance(secondPressPos, firstPressPos) / (timeSecond - timeFirst) / 50;
                 manager.Speed = manager.Speed > 50 ? manager.Speed : 50;
 
                 manager.win.SetActive(false);
