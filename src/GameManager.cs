@@ -342,7 +342,6 @@ public class GameManager : SingletonMono<GameManager>
 	{
 		currentTime = totalTime;
 		isPlay = true;
-		currentTime = totalTime;
 	}
 	/// <summary>
 	/// Counts down one second per call by restarting itself; stops early when the round is lost.

@@ -134,10 +134,8 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
     // Loads an interstitial ad.
     public void RequestInterstitial()
     {
-        string adUnitId = interstitialID;
-
         // Create an interstitial.
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(interstitialID);
 
         // Register for ad events.
         interstitial.OnAdLoaded += this.HandleInterstitialLoaded;
@@ -153,10 +151,8 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
     // Loads an aadvanced banner ad.
     private void RequestNativeExpressAdView()
     {
-        string adUnitId = nativeAdUnitID;
-
         // Native express size is a fixed 320 by 150, not a smart size.
-        nativeExpressAdView = new NativeExpressAdView(adUnitId, new AdSize(320, 150), AdPosition.Top);
+        nativeExpressAdView = new NativeExpressAdView(nativeAdUnitID, new AdSize(320, 150), AdPosition.Top);
 
         // Called when an ad request has successfully loaded.
         nativeExpressAdView.OnAdLoaded += this.HandleNativeExpressAdLoaded;
@@ -180,8 +176,7 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
         // the loaded callback and cleared on show.
         if (!isVideoLoaded)
         {
-            string adUnitId = rewardBasedVideoAdUnitId;
-            rewardBasedVideo.LoadAd(CreateAdRequest(), adUnitId);
+            rewardBasedVideo.LoadAd(CreateAdRequest(), rewardBasedVideoAdUnitId);
 
         }
     }

@@ -94,8 +94,6 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
             else
             {
                 scoreBoardService = sp.BuildScoreBoardService();
-                IList<string> tmp = new List<string>();
-                tmp.Add(PlayerPrefs.GetString(USERNAME));
                 // Updates the stored entry by its score ID rather than by name.
                 scoreBoardService.EditScoreValueById(userID, score, this);
             }
