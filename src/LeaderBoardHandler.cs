@@ -152,24 +152,24 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
             }
 			if(gameObj.GetScoreList()!=null)
 			{
-				IList<Game.Score> game = gameObj.GetScoreList ();
+				IList<Game.Score> scores = gameObj.GetScoreList ();
                 if (dataType == ResponseDataType.Save)
                 {
                     inpName.transform.parent.gameObject.SetActive(false);
                     // The score ID from the save is stored and later used by UpdateScore.
-                    PlayerPrefs.SetString(USERID, game[0].GetScoreId());
+                    PlayerPrefs.SetString(USERID, scores[0].GetScoreId());
                     GetAUser(PlayerPrefs.GetString(USERNAME));
                 }
                 else if (dataType == ResponseDataType.Rank)
                 {
 
-                    for (int i = 0; i < game.Count; i++)
+                    for (int i = 0; i < scores.Count; i++)
                     {
-						GameObject obj2 = GameObject.Instantiate(leaderBoardPre);
-						obj2.GetComponent<ItemRankingHandler>().Init(i + 1, game[i].GetUserName(), (int)game[i].GetValue());
-						obj2.transform.SetParent (contain);
-						obj2.transform.localScale = Vector3.one;
-						obj2.transform.localPosition = Vector3.zero;
+						GameObject row = GameObject.Instantiate(leaderBoardPre);
+						row.GetComponent<ItemRankingHandler>().Init(i + 1, scores[i].GetUserName(), (int)scores[i].GetValue());
+						row.transform.SetParent (contain);
+						row.transform.localScale = Vector3.one;
+						row.transform.localPosition = Vector3.zero;
                         // Each row adds 100 to the content height so the scroll area fits the
                         // list.
                         height += 100;
@@ -181,9 +181,9 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
                 else if (dataType == ResponseDataType.GetAUser)
                 {
                     txtFail.gameObject.SetActive(true);
-                    txtMyRank.text = game[0].GetRank()+"";
-                    txtMyScore.text = game[0].GetValue()+"";
-                    txtmyName.text = game[0].GetUserName();
+                    txtMyRank.text = scores[0].GetRank()+"";
+                    txtMyScore.text = scores[0].GetValue()+"";
+                    txtmyName.text = scores[0].GetUserName();
                 }
                 else if (dataType == ResponseDataType.Update)
                 {

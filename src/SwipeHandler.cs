@@ -181,18 +181,18 @@ public class SwipeHandler : MonoBehaviour
         // swipe to be measured right.
         if (Input.touches.Length > 0)
         {
-            Touch touchi = Input.GetTouch(0);
-            ray = Camera.main.ScreenPointToRay(touchi.position);
+            Touch touch = Input.GetTouch(0);
+            ray = Camera.main.ScreenPointToRay(touch.position);
             hit = new RaycastHit();
-            if (touchi.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began)
             {
-                firstPressPos = new Vector2(touchi.position.x, touchi.position.y);
+                firstPressPos = new Vector2(touch.position.x, touch.position.y);
                 timeFirst = Time.time;
 
             }
-            if (touchi.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
-                secondPressPos = new Vector2(touchi.position.x, touchi.position.y);
+                secondPressPos = new Vector2(touch.position.x, touch.position.y);
                 timeSecond = Time.time;
 
                 currentSwipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
