@@ -165,6 +165,8 @@ public class EnemyHandler : MonoBehaviour
 	/// </summary>
 	public void DisableObj()
 	{
+		// A hit's delayed call would queue the enemy a second time.
+		CancelInvoke("DisableObj");
 		transform.rotation = Quaternion.identity;
 		switch (type)
 		{

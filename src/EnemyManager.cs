@@ -102,7 +102,9 @@ public class EnemyManager : SingletonMono<EnemyManager>
 		}
 		foreach (Transform coin in coinContain)
 		{
-			coin.GetComponent<CoinHandler>().DisableObj();
+			// Inactive coins are already queued too.
+			if (coin.gameObject.activeSelf)
+				coin.GetComponent<CoinHandler>().DisableObj();
 		}
 		CancelInvoke();
 	}

@@ -131,12 +131,18 @@ public class GameTests
 	[Fact]
 	public void SpinningToyScoresOnEnemiesAndPicksUpCoins()
 	{
+		Launch(55);
 		Play();
 		Do("swipe 300 500 300 1300 0.1");
 		WaitFor(() => Manager.Score > 0 && Manager.Total > 0, 40);
 		Assert.Equal("Coins " + Manager.Total.ToString("00"), Text("Coins"));
 		Assert.Contains("coin", Engine.sounds);
 		Assert.Contains(Engine.sounds, s => s.StartsWith("hit"));
+		// Coins picked up and enemies hit are pooled once, even when the stage is cleared after.
+		WaitFor(() => Shown("Lose") || Shown("Win"), 60);
+		var pools = EnemyManager.Instance;
+		foreach (var pool in new[] { pools.queCoin, pools.queEnemy1, pools.queEnemy2, pools.queEnemy3 })
+			Assert.Equal(pool.Count, pool.Distinct().Count());
 	}
 
 	[Fact]
