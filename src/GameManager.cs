@@ -351,7 +351,10 @@ public class GameManager : SingletonMono<GameManager>
 		isCalledCountDown = true;
 		yield return new WaitForSeconds(1);
 		if (isOver)
+		{
 			StopAllCoroutines();
+			yield break;
+		}
 		if (time > 0)
 		{
 			time--;
