@@ -18,6 +18,7 @@ public class PlayerHandler : MonoBehaviour {
 	public Effect effect;
 
 	bool isChangeA;
+	bool isSoundPlayed;
 	// Use this for initialization
 	void Start () {
 		if(!manager)
@@ -32,8 +33,8 @@ public class PlayerHandler : MonoBehaviour {
 		if(gameObject.activeSelf && manager.Speed >0)
 		{
 			transform.RotateAround(transform.position,isLeft? left:right,manager.Speed);
-			// Above 40 the effect fades out; above 17 the part sound plays at full volume every
-			// frame.
+			// Above 40 the effect fades out; above 17 the part sound plays at full volume, once
+			// until the spin slows to 17.
 			if(manager.Speed>40)
 			{
 				effect.FadeOut ();
@@ -42,8 +43,12 @@ public class PlayerHandler : MonoBehaviour {
 				
 			if(manager.Speed >17)
 			{
-				SoundManager.Instance.PlaySound( manager.soundIndex,1);
+				if(!isSoundPlayed)
+					SoundManager.Instance.PlaySound( manager.soundIndex,1);
+				isSoundPlayed = true;
 			}
+			else
+				isSoundPlayed = false;
 		}
 	}
 }

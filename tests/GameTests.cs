@@ -81,7 +81,7 @@ public class GameTests
 		Do("wait 1");
 		Assert.NotEqual(angle, Manager.player.transform.rotation);
 		Assert.InRange(Manager.Speed, 100, 149);
-		Assert.Contains(Engine.sounds, s => s.StartsWith("spin"));
+		Assert.Single(Engine.sounds, s => s.StartsWith("spin"));
 
 		Launch();
 		Play();
