@@ -180,7 +180,7 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
                 }
                 else if (dataType == ResponseDataType.GetAUser)
                 {
-                    txtFail.gameObject.SetActive(true);
+                    txtFail.gameObject.SetActive(false);
                     txtMyRank.text = scores[0].GetRank()+"";
                     txtMyScore.text = scores[0].GetValue()+"";
                     txtmyName.text = scores[0].GetUserName();
