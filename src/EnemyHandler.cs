@@ -20,6 +20,7 @@ public class EnemyHandler : MonoBehaviour
 	Vector3 rotateTopRight = new Vector3(0, 0, -45);
 	Vector3 rotateBottomRight = new Vector3(0, 0, -135);
 	Vector3 rotateTopLeft = new Vector3(0, 0, 45);
+	Vector3 rotateBottomLeft = new Vector3(0, 0, 135);
 	void Awake()
 	{
 		animator = GetComponent<Animator>();
@@ -121,7 +122,7 @@ public class EnemyHandler : MonoBehaviour
 							transform.rotation = Quaternion.Euler(rotateTopLeft);
 							break;
 						case PosType.bottomleft:
-							transform.rotation = Quaternion.Euler(rotateBottomRight);
+							transform.rotation = Quaternion.Euler(rotateBottomLeft);
 							break;
 						default:
 							break;
