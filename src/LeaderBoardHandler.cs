@@ -224,10 +224,10 @@ public  class LeaderBoardHandler : MonoBehaviour, App42CallBack {
         if (dataType == ResponseDataType.None)
         {
             dataType = ResponseDataType.Save;
-            PlayerPrefs.SetString(USERNAME, inpName.text);
+            PlayerPrefs.SetString(USERNAME, inpName.text.Trim());
             PlayerPrefs.SetString(SCORE, GameManager.Instance.Count.ToString());
             scoreBoardService = sp.BuildScoreBoardService();
-            scoreBoardService.SaveUserScore(cons.gameName, inpName.text, GameManager.Instance.Count, this);
+            scoreBoardService.SaveUserScore(cons.gameName, inpName.text.Trim(), GameManager.Instance.Count, this);
         }
     }
 
