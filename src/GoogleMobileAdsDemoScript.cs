@@ -134,6 +134,9 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
     // Loads an interstitial ad.
     public void RequestInterstitial()
     {
+        // Release the previous interstitial first.
+        if (interstitial != null)
+            interstitial.Destroy();
         // Create an interstitial.
         interstitial = new InterstitialAd(interstitialID);
 
