@@ -140,8 +140,8 @@ public class GameTests
 		Assert.Contains(Engine.sounds, s => s.StartsWith("hit"));
 		// Coins picked up and enemies hit are pooled once, even when the stage is cleared after.
 		WaitFor(() => Shown("Lose") || Shown("Win"), 60);
-		var pools = EnemyManager.Instance;
-		foreach (var pool in new[] { pools.queCoin, pools.queEnemy1, pools.queEnemy2, pools.queEnemy3 })
+		var spawner = EnemyManager.Instance;
+		foreach (var pool in new[] { spawner.queCoin, spawner.queEnemy1, spawner.queEnemy2, spawner.queEnemy3 })
 			Assert.Equal(pool.Count, pool.Distinct().Count());
 	}
 
